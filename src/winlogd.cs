@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.ServiceProcess;
 using System.Diagnostics;
@@ -23,6 +24,41 @@ public class winlogd : System.ServiceProcess.ServiceBase
     UdpClient udp = new UdpClient (hostname, port);
     udp.Send (bytes, bytes.Length);
     udp.Close ();
+  }
+
+  public static void Main (string[] args)
+  {
+    months = "Jan Feb Mar Apr May Jun Jul Aug Sep Oct Nov Dec".Split (' ');
+    facilities = "kern user mail daemon auth syslog lpr news uucp cron authpriv ftp ntp audit alert clock local0 local1 local2 local3 local4 local5 local6 local7".Split (' ');
+    bad_chars = new string[] { "\n", "\r", "\t" };
+    hostname = args[0];
+    port = int.Parse (args[1]);
+    facility = Array.IndexOf (facilities, args[2]);
+    ServiceBase.Run (new winlogd ());
+  }
+
+  protected override void OnStart (string[] args)
+  {
+    mlogs = EventLog.GetEventLogs ();
+    foreach (EventLog elog in mlogs)
+    {
+      elog.EntryWritten += entry_written;
+      elog.EnableRaisingEvents = true;
+    }
+  }
+
+  private void entry_written (object sender, EntryWrittenEventArgs e)
+  {
+    int severity = 6;
+    if (e.Entry.EntryType == EventLogEntryType.Error)
+      severity = 3;
+    if (e.Entry.EntryType == EventLogEntryType.Warning)
+      severity = 4;
+    string message = e.Entry.Message;
+    foreach (string bad_char in bad_chars)
+      message = message.Replace (bad_char, "");
+    DateTime time = e.Entry.TimeGenerated;
+    send_packet (String.Format ("<{0}>{1} {2,2} {3:HH:mm:ss} {4} {5}[{6}]: {7}", facility * 8 + severity, months[time.Month - 1], time.Day, time, Environment.MachineName, e.Entry.Source, e.Entry.InstanceId, message));
   }
 
   protected override void OnStop ()
