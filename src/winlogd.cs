@@ -21,9 +21,8 @@ public class winlogd : System.ServiceProcess.ServiceBase
     // Characters outside ASCII are sent as '?'.
     byte[] bytes = Encoding.ASCII.GetBytes (msg);
     // Each message opens its own socket to hostname and port, and closes it after one send.
-    UdpClient udp = new UdpClient (hostname, port);
-    udp.Send (bytes, bytes.Length);
-    udp.Close ();
+    using (UdpClient udp = new UdpClient (hostname, port))
+      udp.Send (bytes, bytes.Length);
   }
 
   public static void Main (string[] args)
